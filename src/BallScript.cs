@@ -1,0 +1,71 @@
+using Boo.Lang;
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class BallScript : MonoBehaviour
+{
+	private GameScript script;
+
+	private Vector2 speed;
+
+	private bool bFly;
+
+	public virtual void Start()
+	{
+		script = (GameScript)GameObject.Find("GameScript").GetComponent(typeof(GameScript));
+	}
+
+	public virtual void OnMouseDown()
+	{
+		// Balls whose scale is still below one ignore taps, so they cannot be picked while their
+		// scale is below full size.
+		if (!(transform.localScale.x < 1))
+		{
+			script.clicked(gameObject);
+		}
+	}
+
+	public virtual void Select()
+	{
+		bFly = false;
+		// The marker is created once and then only toggled, so repeated selects never stack
+		// several markers on one ball.
+		Transform val = transform.Find("Select(Clone)");
+		if (val == null)
+		{
+			GameObject gameObject = Resources.Load("Select") as GameObject;
+			GameObject gameObject2 = (GameObject)Instantiate(gameObject, transform.position, Quaternion.identity);
+			val = gameObject2.transform;
+			val.parent = transform;
+		}
+		val.gameObject.SetActive(true);
+	}
+
+	public virtual void Deselect()
+	{
+		Transform val = transform.Find("Select(Clone)");
+		if ((bool)val)
+		{
+			val.gameObject.SetActive(false);
+		}
+	}
+
+	public virtual void FlyAway()
+	{
+		Deselect();
+		// The horizontal push is sent away from the centre: balls left of x = 0 get a negative x
+		// speed.
+		speed = new Vector2(UnityEngine.Random.Range(8, 12), UnityEngine.Random.Range(5, 8));
+		if (transform.position.x < 0)
+		{
+			speed.x = speed.x * -1;
+		}
+		bFly = true;
+	}
+
+	public BallScript()
+	{
+	}
+}
