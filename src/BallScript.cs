@@ -65,6 +65,25 @@ public class BallScript : MonoBehaviour
 		bFly = true;
 	}
 
+	public virtual void Update()
+	{
+		// A flying ball leaves play once it is off the screen sideways.
+		if (bFly)
+		{
+			transform.position = transform.position + (Vector3)(speed * Time.deltaTime);
+			if (Mathf.Abs(transform.position.x) > 4)
+			{
+				gameObject.SetActive(false);
+			}
+		}
+	}
+
+	// Undo puts the ball back in play where it was.
+	public virtual void Activate()
+	{
+		bFly = false;
+	}
+
 	public BallScript()
 	{
 	}
