@@ -461,8 +461,14 @@ public class GameScript : MonoBehaviour
 			val = (Vector2)Vector3.Normalize((Vector3)val);
 			Physics2D.gravity = val * 9.81f;
 		}
-		if (Input.GetKey(KeyCode.Escape))
+		if (Input.GetKeyDown(KeyCode.Escape))
 		{
+			// A higher score is saved before the game is left, as on a restart.
+			if (score > hiScore)
+			{
+				PlayerPrefs.SetInt(RuntimeServices.op_Addition("hiScore", colorNum), score);
+				PlayerPrefs.Save();
+			}
 			Application.LoadLevel(0);
 		}
 	}

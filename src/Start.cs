@@ -39,9 +39,9 @@ public class Start : MonoBehaviour
 
 	public virtual void Update()
 	{
-		// Back on Android is read as Escape, and the action repeats on every frame while it is
-		// held.
-		if (activateOnBack && Input.GetKey(KeyCode.Escape))
+		// Back on Android is read as Escape; the action runs once a press, on the frame it goes
+		// down.
+		if (activateOnBack && Input.GetKeyDown(KeyCode.Escape))
 		{
 			Work();
 		}

@@ -47,6 +47,7 @@ namespace UnityEngine
 				}
 			}
 			scene.RemoveAll(o => o.destroyed);
+			Input.lastKey = Input.key;
 			if (Application.level is int level)
 			{
 				Application.level = null;

@@ -194,7 +194,10 @@ namespace UnityEngine
 
 		public static KeyCode key;
 
-		public static bool GetKey(KeyCode k) => k == key;
+		// The key held in the frame before; the player loop sets it at the end of each frame.
+		internal static KeyCode lastKey;
+
+		public static bool GetKeyDown(KeyCode k) => k == key && k != lastKey;
 	}
 
 	public static class PlayerPrefs

@@ -63,8 +63,9 @@ public class GameTests
 	}
 
 	[Fact]
-	public void ExitOrBackInTheMenuQuitsAndBackInTheGameReturnsToTheMenu()
+	public void ExitOrBackInTheMenuQuitsAndBackInTheGameKeepsTheHighScoreAndReturnsToTheMenu()
 	{
+		PlayerPrefs.SetInt("hiScore3", 0);
 		Run("tap 0 -1");
 		Assert.True(Application.quit);
 		Application.quit = false;
@@ -72,10 +73,17 @@ public class GameTests
 		Assert.True(Application.quit);
 		Application.quit = false;
 		Play(0);
-		Run("back", "wait 0.1");
+		Tap(Grouped());
+		int score = Marked().Length * Marked().Length;
+		Tap(Grouped());
+		// Back held for several frames acts once.
+		Input.key = KeyCode.Escape;
+		Run("wait 0.1");
+		Input.key = KeyCode.None;
 		Assert.False(Application.quit);
 		Assert.Null(GameObject.Find("GameScript"));
 		Assert.NotNull(GameObject.Find("Exit"));
+		Assert.Contains("hiScore3=" + score, File.ReadAllLines(PlayerPrefs.file));
 	}
 
 	[Fact]
