@@ -21,7 +21,7 @@ public class BallScript : MonoBehaviour
 	{
 		// Balls whose scale is still below one ignore taps, so they cannot be picked while their
 		// scale is below full size.
-		if (!(transform.localScale.x < 1))
+		if (transform.localScale.x >= 1)
 		{
 			script.clicked(gameObject);
 		}
@@ -32,23 +32,22 @@ public class BallScript : MonoBehaviour
 		bFly = false;
 		// The marker is created once and then only toggled, so repeated selects never stack
 		// several markers on one ball.
-		Transform val = transform.Find("Select(Clone)");
-		if (val == null)
+		Transform marker = transform.Find("Select(Clone)");
+		if (marker == null)
 		{
-			GameObject gameObject = Resources.Load("Select") as GameObject;
-			GameObject gameObject2 = (GameObject)Instantiate(gameObject, transform.position, Quaternion.identity);
-			val = gameObject2.transform;
-			val.parent = transform;
+			GameObject selectPrefab = Resources.Load("Select") as GameObject;
+			marker = ((GameObject)Instantiate(selectPrefab, transform.position, Quaternion.identity)).transform;
+			marker.parent = transform;
 		}
-		val.gameObject.SetActive(true);
+		marker.gameObject.SetActive(true);
 	}
 
 	public virtual void Deselect()
 	{
-		Transform val = transform.Find("Select(Clone)");
-		if ((bool)val)
+		Transform marker = transform.Find("Select(Clone)");
+		if (marker)
 		{
-			val.gameObject.SetActive(false);
+			marker.gameObject.SetActive(false);
 		}
 	}
 
