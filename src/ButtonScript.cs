@@ -24,12 +24,11 @@ public class ButtonScript : MonoBehaviour
 	{
 		// Taps within delay seconds of the last accepted tap, or of Start, are ignored (two
 		// seconds by default).
-		if (!(Time.time - time <= delay))
+		if (Time.time - time > delay)
 		{
 			time = Time.time;
 			// 0 restarts, 1 toggles sound, 2 undoes and 3 tilts; any other type does nothing.
-			int num = type;
-			switch (num)
+			switch (type)
 			{
 			case 0:
 				script.Restart(true);

@@ -15,14 +15,13 @@ public class CollisionSoundScript : MonoBehaviour
 
 	public virtual void OnCollisionEnter2D(Collision2D coll)
 	{
-		float num = coll.relativeVelocity.magnitude;
-		float num2 = default(float);
+		float speed = coll.relativeVelocity.magnitude;
 		// Contacts at 0.1 or slower make no sound; pitch rises with speed and stops at 1.8,
 		// reached at speed 2.
-		if (!(num <= 0.1f))
+		if (speed > 0.1f)
 		{
-			num2 = Mathf.Min(1.8f, 0.8f + num / 2);
-			SFX.Play(4, 4, num / 6 * 0.5f, num2);
+			float pitch = Mathf.Min(1.8f, 0.8f + speed / 2);
+			SFX.Play(4, 4, speed / 6 * 0.5f, pitch);
 		}
 	}
 }

@@ -20,15 +20,9 @@ public class SFXScript : MonoBehaviour
 	{
 		time = new float[sound.Length];
 		int num = sound.Length;
-		while (true)
+		// Counts down from sound.Length - 1 to 0, zeroing each entry.
+		while (num-- > 0)
 		{
-			int num2;
-			// Counts down from sound.Length - 1 to 0, zeroing each entry.
-			num = (num2 = num) - 1;
-			if (num2 == 0)
-			{
-				break;
-			}
 			time[num] = 0f;
 		}
 	}
@@ -53,7 +47,7 @@ public class SFXScript : MonoBehaviour
 		// seconds.
 		int num = i1 + di % (i2 - i1 + 1);
 		di++;
-		if (num >= 0 && num < sound.Length && !(Time.time - time[num] <= delay))
+		if (num >= 0 && num < sound.Length && Time.time - time[num] > delay)
 		{
 			AudioSource component = sound[num].GetComponent<AudioSource>();
 			component.volume = vol;
