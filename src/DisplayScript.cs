@@ -50,7 +50,7 @@ public class DisplayScript : MonoBehaviour
 	/// </summary>
 	public virtual void Print(int n, bool zeros)
 	{
-		int num = n;
+		int value = n;
 		for (int i = 0; i < digits; i++)
 		{
 			digit[i].gameObject.SetActive(true);
@@ -63,24 +63,24 @@ public class DisplayScript : MonoBehaviour
 		}
 		// Without zeros, leading digits are hidden and the display is moved left so the shorter
 		// number stays in place, for example 42 sits at x = -1.2.
-		float num2 = -0.6f;
-		if (digits > 3 && num < 1000)
+		float x = -0.6f;
+		if (digits > 3 && value < 1000)
 		{
 			digit[3].gameObject.SetActive(false);
-			num2 = -0.9f;
+			x = -0.9f;
 		}
-		if (digits > 2 && num < 100)
+		if (digits > 2 && value < 100)
 		{
 			digit[2].gameObject.SetActive(false);
-			num2 = -1.2f;
+			x = -1.2f;
 		}
-		if (digits > 1 && num < 10)
+		if (digits > 1 && value < 10)
 		{
 			digit[1].gameObject.SetActive(false);
-			num2 = -1.4f;
+			x = -1.4f;
 		}
 		Vector3 position = gameObject.transform.position;
-		position.x = num2;
+		position.x = x;
 		gameObject.transform.position = position;
 	}
 
