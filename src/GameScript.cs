@@ -138,10 +138,10 @@ public class GameScript : MonoBehaviour
 			{
 				// Balls start in rows of six at x -2.5 to 2.5, one row higher for every six balls;
 				// one spawns each frame.
-				double num = -2.5 + (double)i % 6.0;
-				int num2 = 1 + i / 6;
-				int num3 = (colorStart + UnityEngine.Random.Range(0, colorNum)) % prefab.Length;
-				arrBall[i] = (GameObject)Instantiate(prefab[num3], new Vector3((float)num, (float)num2, 0f), Quaternion.identity);
+				double x = -2.5 + i % 6.0;
+				int y = 1 + i / 6;
+				int color = (colorStart + UnityEngine.Random.Range(0, colorNum)) % prefab.Length;
+				arrBall[i] = (GameObject)Instantiate(prefab[color], new Vector3((float)x, y, 0f), Quaternion.identity);
 				yield return null;
 				i++;
 			}
@@ -176,25 +176,25 @@ public class GameScript : MonoBehaviour
 		Deselect();
 		// Each undo step is one score plus ballNum positions; the last ballNum entries are
 		// restored and then cut off.
-		if (!(arrUndoScore.length < 1))
+		if (arrUndoScore.length >= 1)
 		{
 			score = RuntimeServices.UnboxInt32(arrUndoScore.Pop());
 			PrintScore();
-			int num = arrUndo.length - ballNum;
+			int start = arrUndo.length - ballNum;
 			ballAlive = 0;
 			for (int i = 0; i < ballNum; i++)
 			{
-				Vector3 val = (Vector3)arrUndo[num + i];
+				Vector3 saved = (Vector3)arrUndo[start + i];
 				Vector3 pos = arrBall[i].transform.position;
-				pos.x = val.x;
+				pos.x = saved.x;
 				arrBall[i].transform.position = pos;
 				pos = arrBall[i].transform.position;
-				pos.y = val.y;
+				pos.y = saved.y;
 				arrBall[i].transform.position = pos;
 				// z holds whether the ball was alive, 1 or 0; anything above 0.1 counts as alive.
-				bool flag = val.z > 0.1f;
-				arrBall[i].SetActive(flag);
-				if (flag)
+				bool alive = saved.z > 0.1f;
+				arrBall[i].SetActive(alive);
+				if (alive)
 				{
 					arrBall[i].SendMessage("Activate");
 					ballAlive++;
@@ -282,10 +282,9 @@ public class GameScript : MonoBehaviour
 		{
 			if (arrBall[i].activeSelf)
 			{
-				Rigidbody2D obj = arrBall[i].rigidbody2D;
-				float num = arrBall[i].transform.position.x * -25;
-				float num2 = 300 + arrBall[i].transform.position.y * 15;
-				obj.AddForce(new Vector2(num, num2));
+				float forceX = arrBall[i].transform.position.x * -25;
+				float forceY = 300 + arrBall[i].transform.position.y * 15;
+				arrBall[i].rigidbody2D.AddForce(new Vector2(forceX, forceY));
 			}
 		}
 	}
@@ -311,16 +310,15 @@ public class GameScript : MonoBehaviour
 		string tag = ball1.tag;
 		selected[0] = ball1;
 		sNum = 1;
-		GameObject[] array = GameObject.FindGameObjectsWithTag(tag);
+		GameObject[] balls = GameObject.FindGameObjectsWithTag(tag);
 		for (int i = 0; i < ballAlive; i++)
 		{
-			GameObject[] array2 = array;
-			foreach (GameObject gameObject in array2)
+			foreach (GameObject ball in balls)
 			{
-				if (!IsSelected(gameObject) && IsNearSelected(gameObject))
+				if (!IsSelected(ball) && IsNearSelected(ball))
 				{
-					selected[sNum] = gameObject;
-					gameObject.SendMessage("Select");
+					selected[sNum] = ball;
+					ball.SendMessage("Select");
 					sNum++;
 				}
 			}
@@ -333,8 +331,8 @@ public class GameScript : MonoBehaviour
 		}
 		ball1.SendMessage("Select");
 		// The click sound's pitch rises with group size and stops at 1 from ten balls on.
-		float num = Mathf.Min(1f, 0.5f + (float)sNum / 20);
-		SFX.Play(2, 2, 1f, num);
+		float pitch = Mathf.Min(1f, 0.5f + (float)sNum / 20);
+		SFX.Play(2, 2, 1f, pitch);
 		CheckAllColorSelected();
 		if (bAllColor)
 		{
@@ -349,15 +347,13 @@ public class GameScript : MonoBehaviour
 		bAllColor = false;
 		// All balls with the tag are checked, hidden ones too, so the colour counts as cleared
 		// only if none is still waiting to be restored.
-		if (!(sNum < 2))
+		if (sNum >= 2)
 		{
 			string tag = selected[0].tag;
-			GameObject[] array = GameObject.FindGameObjectsWithTag(tag);
-			int num = 0;
-			GameObject[] array2 = array;
-			for (int length = array2.Length; num < length; num++)
+			GameObject[] balls = GameObject.FindGameObjectsWithTag(tag);
+			for (int i = 0; i < balls.Length; i++)
 			{
-				if (!IsSelected(array2[num]))
+				if (!IsSelected(balls[i]))
 				{
 					return;
 				}
@@ -371,8 +367,8 @@ public class GameScript : MonoBehaviour
 		string tag = ball1.tag;
 		for (int num = 0; num < sNum; num++)
 		{
-			GameObject gameObject = selected[num];
-			if (gameObject != ball1 && tag == gameObject.tag && Vector3.Distance(gameObject.transform.position, ball1.transform.position) < ballDistance)
+			GameObject ball2 = selected[num];
+			if (ball2 != ball1 && tag == ball2.tag && Vector3.Distance(ball2.transform.position, ball1.transform.position) < ballDistance)
 			{
 				return true;
 			}
@@ -420,7 +416,7 @@ public class GameScript : MonoBehaviour
 	{
 		for (int i = 0; i < ballNum; i++)
 		{
-			if ((bool)arrBall[i])
+			if (arrBall[i])
 			{
 				UnityEngine.Object.Destroy(arrBall[i]);
 			}
@@ -442,7 +438,7 @@ public class GameScript : MonoBehaviour
 	public virtual void Update()
 	{
 		// Checked once a second, and only while balls remain.
-		if (!(Time.time <= sTime + 1))
+		if (Time.time > sTime + 1)
 		{
 			sTime = Time.time;
 			if (ballAlive > 0)
@@ -453,13 +449,13 @@ public class GameScript : MonoBehaviour
 		float x = Input.acceleration.x;
 		// Gravity is reset only when tilt changes by more than 0.1; it always keeps length 9.81,
 		// leaning toward the side the device tips to.
-		if (!(Mathf.Abs(x - oldx) <= 0.1f))
+		if (Mathf.Abs(x - oldx) > 0.1f)
 		{
 			oldx = x;
-			float num = 1 - Mathf.Abs(x);
-			Vector2 val = new Vector2(x, 0 - num);
-			val = (Vector2)Vector3.Normalize((Vector3)val);
-			Physics2D.gravity = val * 9.81f;
+			float y = 1 - Mathf.Abs(x);
+			Vector2 gravity = new Vector2(x, -y);
+			gravity = Vector3.Normalize(gravity);
+			Physics2D.gravity = gravity * 9.81f;
 		}
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
@@ -478,13 +474,13 @@ public class GameScript : MonoBehaviour
 		// The game is over when no two live balls share a colour. Distance is not checked.
 		for (int i = 0; i < ballNum; i++)
 		{
-			GameObject gameObject = arrBall[i];
-			if ((bool)gameObject && gameObject.activeSelf)
+			GameObject ball1 = arrBall[i];
+			if (ball1 && ball1.activeSelf)
 			{
 				for (int j = i + 1; j < ballNum; j++)
 				{
-					GameObject gameObject2 = arrBall[j];
-					if ((bool)gameObject2 && gameObject2.activeSelf && !(gameObject.tag != gameObject2.tag))
+					GameObject ball2 = arrBall[j];
+					if (ball2 && ball2.activeSelf && ball1.tag == ball2.tag)
 					{
 						return;
 					}
