@@ -45,7 +45,9 @@ public static class Host
 		case "back":
 			Input.key = KeyCode.Escape;
 			PlayerLoop.Frame();
+			// The release takes a frame too, so that the next back is a new press.
 			Input.key = KeyCode.None;
+			PlayerLoop.Frame();
 			break;
 		case "tilt":
 			Input.acceleration = new Vector3(float.Parse(word[1]), 0, 0);
